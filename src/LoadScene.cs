@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour is shown in this class.
+/// </summary>
+public class LoadScene : MonoBehaviour {
+}
