@@ -219,7 +219,7 @@ public class Board : MonoBehaviour
         {
             if (item.unit != null)
             {
-                if (item.unit.type == UnitType.Spearman && item.unit.owner != team)
+                if (item.unit.type == UnitType.Swordsman && item.unit.owner != team)
                     return item;
             }
         }

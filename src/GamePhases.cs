@@ -160,20 +160,20 @@ public class GamePhases : MonoBehaviour
         PhaseChangePlayer.clip = SoundBox.GetRandomOf(SoundBox.GoldGain);
         PhaseChangePlayer.Play();
         var captured = board.GetCapturedTiles(currentPlayer);
-        // Gold is one per captured tile plus one per own unit standing on a ResourceMine. For
+        // Gold is one per captured tile plus one per own unit standing on a Mine. For
         // example, 3 tiles and 1 unit on a mine give 4.
         int GoldAmount = captured.Count;
         foreach (UnitClass unit in GetCurrentPlayer().GetMyUnits())
         {
 
 
-          if (board.GetTileOfUnit(unit).tileProp == Tile.TileProperties.ResourceMine)
+          if (board.GetTileOfUnit(unit).tileProp == TilePropertys.Mine)
             GoldAmount++;
         }
         GetCurrentPlayer().currency += GoldAmount;
         GetCurrentPlayer().currencyGain = GoldAmount;
         GetCurrentPlayer().updateCurrencyUI();
-        GetCurrentPlayer().updateTilesUI(GoldAmount);
+        GetCurrentPlayer().updateTilesUI(captured.Count);
 
         boardHighlighting.HighlightCapturedTiles(captured);
 

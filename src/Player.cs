@@ -792,13 +792,13 @@ public class Player : NetworkBehaviour
 
     public void RecalculateCurrencyGain()
     {
-        // Income is one per owned tile plus one per unit standing on a plain tile; e.g. 7 tiles
-        // and 2 units on None tiles give 9.
+        // Income is one per owned tile plus one per unit standing on a mine, as Hire1 pays; e.g.
+        // 7 tiles and 2 units on Mine tiles give 9.
         currencyGain = board.GetTilesOffPlayer(team).Count;
         foreach (UnitClass unit in GetMyUnits())
         {
             // Every unit must sit on a tile; a null tile from GetTileOfUnit would throw here.
-            if (board.GetTileOfUnit(unit).tileProp == TilePropertys.None)
+            if (board.GetTileOfUnit(unit).tileProp == TilePropertys.Mine)
             {
                 currencyGain++;
             }

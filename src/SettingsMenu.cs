@@ -73,16 +73,16 @@ public class SettingsMenu : MonoBehaviour
         for (int i = 0; i < resolutions.Count; i++)
         {
 
-            // Only runs while nothing is chosen; it stores resolutions.Count - 1, which is the
-            // index of the last kept entry, not necessarily i.
+            // Only runs while nothing is chosen; it stores i, the index of the kept entry that
+            // matches the current resolution.
             if(chosenRes == 999)
             {
                 if (Screen.currentResolution.width == resolutions[i].width)
                 {
                     if (Screen.currentResolution.height == resolutions[i].height)
                     {
-                        chosenRes = resolutions.Count - 1;
-                        resolutionDropdownMenu.value = resolutions.Count - 1;
+                        chosenRes = i;
+                        resolutionDropdownMenu.value = i;
                         continue;
                     }
                 }

@@ -13,7 +13,7 @@ public class WinScreen : Menu
         /// </summary>
         public void LoadMainMenu()
     {
-        StartLoadingScene(toLoadScene);
+        StartLoadingScene(toLoadScene, null);
     }
 
     public void SetWinImage(Player winner)
