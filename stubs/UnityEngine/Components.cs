@@ -50,7 +50,6 @@ namespace UnityEngine
         [SerializeField] Material[] m_Materials = new Material[0];
         bool ownCopies;
 
-        public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; ownCopies = false; } }
         /// <summary>Reading gives this renderer its own copies of its materials, as the engine does.</summary>
         public Material[] materials
         {

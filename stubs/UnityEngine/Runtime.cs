@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1f; deltaTime = time = unscaledDeltaTime = 0f; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { None, Space, Escape, LeftControl, UpArrow, DownArrow }
 
     /// <summary>Input as the host sets it before each frame; "down" and "up" compare with the frame before.</summary>
     public static class Input
@@ -60,7 +60,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -86,10 +86,9 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width, height, refreshRate;
-        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+    public enum FullScreenMode { ExclusiveFullScreen, Windowed }
 
     public static class Screen
     {
@@ -156,7 +155,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum AmbientMode { Skybox, Trilight, Flat }
+    public enum AmbientMode { Skybox }
 }
 
 namespace UnityEngine.SceneManagement
