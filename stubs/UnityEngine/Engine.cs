@@ -344,8 +344,7 @@ namespace UnityEngine
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
-            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
-            if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
+            if (t.IsGenericType || (t.Namespace != null && t.Namespace.StartsWith("System"))) return false;
             return t.IsValueType && t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
@@ -360,10 +359,6 @@ namespace UnityEngine
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) array.SetValue(Copy(a.GetValue(i), map), i);
                     return array;
-                case IList list when value.GetType().IsGenericType:
-                    var copy = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list) copy.Add(Copy(item, map));
-                    return copy;
             }
             Type type = value.GetType();
             if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine") return value;
