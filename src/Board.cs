@@ -287,6 +287,7 @@ public class Board : MonoBehaviour
         tiles.Add(GetTileAtCoordinate(startX + 1, startY));
         tiles.Add(GetTileAtCoordinate(startX, startY - 1));
         tiles.Add(GetTileAtCoordinate(startX - 1, startY));
+        tiles.RemoveAll(tile => tile == null);
         return tiles;
     }
     /// <summary>

@@ -300,6 +300,8 @@ public class GamePhases : MonoBehaviour
       {
         players.UpdateConquerUI();
       }
+      // The win check runs once, after both players' points for the round are added.
+      GetComponent<Game>().CheckForWinners();
     }
     else
     {

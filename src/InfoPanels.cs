@@ -123,7 +123,7 @@ public class InfoPanels : MonoBehaviour
             if (panel == 1)
             {
                 Panel1Tile.GetComponentInChildren<Text>().text = "Right-click Tile";
-                Panel1Image.enabled = false;
+                UpdateTileImage(Panel1TileImage, Panel1FlagImage, Panel1VictoryImage, tile);
             }
             if (panel == 2)
             {

@@ -833,8 +833,6 @@ public class Player : NetworkBehaviour
             if (playerUi.Team == team)
                 playerUi.UpdateVictoryPointsLabel(victoryPoints);
         }
-        // Win check runs after labels update, on any parent that implements CheckForWinners.
-        SendMessageUpwards("CheckForWinners",SendMessageOptions.DontRequireReceiver);
     }
     #endregion
 

@@ -87,10 +87,9 @@ public class SettingsMenu : MonoBehaviour
                     }
                 }
             }
-           
-            // Reapplies the stored index on every pass, so the dropdown ends on chosenRes.
-            resolutionDropdownMenu.value = chosenRes;
         }
+        // Applies the stored index once, after the current resolution has been looked up.
+        resolutionDropdownMenu.value = chosenRes;
 
         fullScreenToggle.isOn = fullScreen;
 

@@ -79,9 +79,9 @@ public class JobTests
         Play.Run("press Settings");
         Dropdown resolutions = Play.Find<Dropdown>("Resolution");
         Assert.Equal(new[] { "1280 x 720", "1600 x 900", "1920 x 1080" }, resolutions.options.Select(o => o.text));
-        Assert.Equal(0, resolutions.value);
+        Assert.Equal(1, resolutions.value);
         Play.Run("set FullScreen off");
-        Assert.Equal(1280, Screen.width);
+        Assert.Equal(1600, Screen.width);
         Assert.False(Screen.fullScreen);
         Play.Run("set Resolution 2", "set FullScreen on");
         Assert.Equal(1920, Display.main.renderingWidth);
@@ -178,7 +178,9 @@ public class JobTests
     {
         Play.Lords();
         UnitClass lord = Play.Tile(0, 2).unit;
-        Play.Run("hover 2 2");
+        Play.Run("click 0 2");
+        Assert.Equal(3, Object.FindObjectsOfType<Tile>().Count(t => t.UnitRotationEffect && t.UnitRotationEffect.activeSelf));
+        Play.Run("click 0 2", "hover 2 2");
         Assert.True(Play.Tile(2, 2).PathEnd.activeSelf && Play.Tile(1, 2).Pathcurved == null);
         Assert.Equal("CursorMove", Cursor.current.name);
         Play.Run("click 1 2");
@@ -261,12 +263,14 @@ public class JobTests
     {
         Play.Lords();
         Play.Spawn(UnitType.Swordsman, PlayerState.Player1, 3, 1);
-        for (int round = 1; round <= 2; round++)
+        Play.Spawn(UnitType.Swordsman, PlayerState.Player2, 4, 3);
+        for (int round = 1; round <= 3; round++)
         {
             Play.Run("press EndTurnButton", "press EndTurnButton");
-            Assert.Equal(round + " / 3", Play.Text("Victory1"));
+            Assert.Equal((round + " / 3", round + " / 3"), (Play.Text("Victory1"), Play.Text("Victory2")));
             Assert.False(Play.Find<WinScreen>("WinScreen").gameObject.activeSelf);
         }
+        Play.Spawn(UnitType.Archer, PlayerState.Player1, 3, 3);
         Play.Run("press EndTurnButton", "press EndTurnButton");
         WinScreen win = Play.Find<WinScreen>("WinScreen");
         Assert.True(win.gameObject.activeSelf);
@@ -288,6 +292,8 @@ public class JobTests
         Assert.Equal("Gold mine: a unit here earns one more gold.\nConquered tile.\nOwned by: Player1 \n", Play.Text("Panel1TileText"));
         Assert.Equal(("GoldTileSprite", "PlayerOneFlagSprite"), (Play.Find<Image>("Panel1TileImage").sprite.name, Play.Find<Image>("Panel1FlagImage").sprite.name));
         Assert.Equal("Right-click Unit", Play.Text("Panel1UnitText"));
+        Play.Run("rclick 2 2");
+        Assert.Equal(("Right-click Tile", false, false), (Play.Text("Panel1TileText"), Play.Find<Image>("Panel1TileImage").enabled, Play.Find<Image>("Panel1FlagImage").enabled));
         Play.Run("press ToggleLeftInfo");
         Assert.False(Play.Find<Transform>("Panel1Unit").gameObject.activeSelf);
         Play.Run("press ToggleRightInfo");
