@@ -18,6 +18,8 @@ public class JobTests
     {
         Play.MainMenu();
         Assert.True(Play.Find<AudioSource>("MusicIntro").isPlaying);
+        Play.Run("wait 70");
+        Assert.True(Play.Find<AudioSource>("MusicLoop").isPlaying);
         Button start = Play.Find<Button>("StartGame");
         Assert.False(start.interactable);
         Play.Run("press Play", "press Map001");
@@ -33,7 +35,9 @@ public class JobTests
         Assert.Equal("Map001(Clone)", board.name);
         Assert.Same(game.transform, board.transform.parent);
         Assert.True(game.GetComponent<Game>().enabled);
-        Assert.All(GameObject.FindGameObjectsWithTag("Player"), p => Assert.True(p.GetComponent<Player>().enabled));
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        Assert.Equal(2, players.Length);
+        Assert.All(players, p => Assert.True(p.GetComponent<Player>().enabled));
     }
 
     [Fact]
@@ -45,6 +49,8 @@ public class JobTests
         Play.Run("key Escape 0.1");
         Assert.False(Play.Find<Transform>("MapSelection").gameObject.activeSelf);
         Assert.True(Play.Find<Transform>("BasePanel").gameObject.activeSelf);
+        Play.Run("press Settings", "key Escape 0.1");
+        Assert.False(Play.Find<SettingsMenu>("SettingsMenu").gameObject.activeSelf);
 
         Play.Find<MainMenu>("MainMenu").LoadMap();
         Host.Settle();
@@ -109,6 +115,8 @@ public class JobTests
         Color colour = Play.Tile(7, 2).unit.GetComponent<Renderer>().material.color;
         Assert.InRange(colour.r, 0.4f, 0.6f);
         Assert.InRange(colour.b, 0.4f, 0.6f);
+        Play.Run("key Escape 0.1");
+        Assert.Equal((false, true), (Play.Find<SettingsMenu>("SettingsMenu").gameObject.activeSelf, Play.Find<Transform>("PauseMenu").gameObject.activeSelf));
     }
 
     [Fact]
@@ -226,6 +234,7 @@ public class JobTests
         Play.Run("press AttackDown LeftControl", "press ArmorUp");
         Assert.Equal(("3", "7"), (Play.Text("ArmorAmount"), Play.Text("BuyCost")));
         Play.Run("press Buy");
+        Assert.True(Play.Find<AudioSource>("GoldSpend").isPlaying);
 
         UnitClass sword = Play.Tile(1, 2).unit;
         Assert.Equal((UnitType.Swordsman, 3, 4), (sword.type, sword.GetArmor(), sword.GetAttack()));
@@ -286,12 +295,12 @@ public class JobTests
     {
         Play.Lords();
         Play.Run("hover 7 2");
-        Assert.StartsWith("Life: 15\nArmor: 2\nDamage: 5\nAttack Range: 1\nMovement: 2\nConquers", Play.Text("Panel2UnitText"));
+        Assert.StartsWith("Life: 15\nArmor: 2\nDamage: 5\nAttack Range: 1\nMovement: 2\nConquers", Play.Text("Panel2Unit"));
         Assert.Equal("ChieftainSprite", Play.Find<Image>("Panel2Image").sprite.name);
         Play.Run("rclick 1 1");
         Assert.Equal("Gold mine: a unit here earns one more gold.\nConquered tile.\nOwned by: Player1 \n", Play.Text("Panel1TileText"));
         Assert.Equal(("GoldTileSprite", "PlayerOneFlagSprite"), (Play.Find<Image>("Panel1TileImage").sprite.name, Play.Find<Image>("Panel1FlagImage").sprite.name));
-        Assert.Equal("Right-click Unit", Play.Text("Panel1UnitText"));
+        Assert.Equal("Right-click Unit", Play.Text("Panel1Unit"));
         Play.Run("rclick 2 2");
         Assert.Equal(("Right-click Tile", false, false), (Play.Text("Panel1TileText"), Play.Find<Image>("Panel1TileImage").enabled, Play.Find<Image>("Panel1FlagImage").enabled));
         Play.Run("press ToggleLeftInfo");
@@ -333,14 +342,14 @@ public class JobTests
         Play.Lords();
         CameraMovement camera = Object.FindObjectOfType<CameraMovement>();
         Assert.Equal((0f, 0.5f), (camera.X, camera.Height));
-        Play.Run("key Horizontal 0.5");
-        float moved = camera.X;
-        Assert.True(moved > 0);
-        Play.Run("drag 1 0 0.2");
-        Assert.True(camera.X < moved);
-        Play.Run("key Mouse_ScrollWheel 0.5 -1", "key Horizontal 30");
-        Assert.Equal((1f, 1f), (camera.X, camera.Height));
-        Play.Run("wait 3");
+        Play.Run("key Mouse_ScrollWheel 0.1 1", "key Horizontal 0.5", "key Vertical 0.5", "wait 3");
+        Vector3 keyed = camera.transform.position;
+        Assert.True(keyed.x > 0 && keyed.z > -1 && keyed.y == 4);
+        Play.Run("drag 1 1 0.2", "wait 3");
+        Assert.True(camera.transform.position.x < keyed.x && camera.transform.position.z < keyed.z);
+        Play.Run("key Horizontal 30", "key Vertical 30", "wait 3");
+        Assert.Equal(camera.PosCameraTopRight, camera.transform.position);
+        Play.Run("key Mouse_ScrollWheel 0.1 -1", "wait 3");
         Assert.Equal(camera.PosCameraFar, camera.transform.position);
     }
 
@@ -365,7 +374,7 @@ public class JobTests
     public void TileGeneratorBuildsTheGridOutsidePlayOnly()
     {
         Play.MainMenu();
-        var map = (GameObject)Resources.Load("Maps/Map001");
+        GameObject map = Object.Instantiate((GameObject)Resources.Load("Maps/Map001"));
         Engine.Validate(map);
         Tile[] tiles = map.GetComponentsInChildren<Tile>(true);
         Assert.Equal(40, tiles.Length);
@@ -376,6 +385,7 @@ public class JobTests
         Assert.Equal(PlayerState.Player1, tiles.Single(t => t.name == "Tile [0,4]").spawnProp);
         Assert.Equal(PlayerState.Player2, tiles.Single(t => t.name == "Tile [7,0]").spawnProp);
         Assert.Equal(0.2f, tile.transform.Cast<Transform>().Single(c => c.name == "Grass(Clone)").localPosition.y);
+        Object.DestroyImmediate(map);
 
         Play.Run("press Play", "press Map001", "press StartGame");
         GameObject board = GameObject.FindWithTag("Board");
@@ -467,7 +477,9 @@ public class JobTests
 
         SceneManager.LoadScene(1);
         Engine.Step();
-        Assert.All(GameObject.FindGameObjectsWithTag("Player"), p => Assert.Same(GameObject.FindWithTag("Game").transform, p.transform.parent));
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        Assert.Equal(2, players.Length);
+        Assert.All(players, p => Assert.Same(GameObject.FindWithTag("Game").transform, p.transform.parent));
         Play.Run("set AttackMode on");
         Assert.Equal("Attack Mode is ON", Play.Text("AttackModeText"));
         Play.Run("set AttackMode off");

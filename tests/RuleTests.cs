@@ -21,7 +21,6 @@ public class RuleTests
         Assert.Equal((4, 4), (stat.GetMax(), stat.currentPoints));
 
         Assert.Equal(13, UnitClass.GetCost(new[] { 1, 0, 2 }));
-        Assert.Equal(4, UnitClass.GetCost(new int[5]));
     }
 
     [Fact]

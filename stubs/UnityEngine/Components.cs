@@ -136,9 +136,12 @@ namespace UnityEngine
         public float time;
     }
 
+    public enum WrapMode { Once, Loop }
+
     public class AnimationClip : Object
     {
         public float length = 1f;
+        public WrapMode wrapMode;
         readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
         public AnimationEvent[] events { get { return clipEvents.ToArray(); } }
         public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); clipEvents.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -172,9 +175,11 @@ namespace UnityEngine
         /// <summary>True while the playing clip still has events to send.</summary>
         public bool hasPendingEvents { get { return clip != null && nextEvent < clip.events.Length; } }
 
-        /// <summary>Without a time, a state that is already playing plays on.</summary>
+        /// <summary>Without a time, a state that is already playing plays on; a state that the controller
+        /// lacks is not entered.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
+            if (runtimeAnimatorController?.animationClips.Any(c => c.name == stateName) != true) { Debug.LogWarning("No animator state " + stateName); return; }
             if (float.IsNegativeInfinity(normalizedTime) && stateName == state) return;
             Enter(stateName, false, Math.Max(0f, normalizedTime));
         }
@@ -182,8 +187,8 @@ namespace UnityEngine
         void Enter(string stateName, bool loop, float normalizedTime)
         {
             state = stateName;
-            looping = loop;
             clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == stateName);
+            looping = loop || clip?.wrapMode == WrapMode.Loop;
             clipTime = clip == null ? 0f : normalizedTime * clip.length;
             nextEvent = clip == null ? 0 : clip.events.Count(e => e.time < clipTime);
         }

@@ -107,8 +107,7 @@ namespace UnityEngine
     {
         public static Display main = new Display();
         public int renderingWidth { get; private set; }
-        public int renderingHeight { get; private set; }
-        public void SetRenderingResolution(int w, int h) { renderingWidth = w; renderingHeight = h; }
+        public void SetRenderingResolution(int w, int h) { renderingWidth = w; }
     }
 
     public enum CursorMode { Auto }
@@ -147,7 +146,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class SpaceAttribute : Attribute { }
     public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public sealed class TextAreaAttribute : Attribute { }
