@@ -42,9 +42,9 @@ public class AutoRotator : MonoBehaviour
                 if (!t.GetComponent<MeshRenderer>())
                     t.Rotate(0, Random.Range(rotationRange.x, rotationRange.y), 0);
             }
+            // The root is reset after the loop, so only the children keep their random rotation.
+            transform.rotation = Quaternion.identity;
         }
-        // The root is reset after the loop, so only the children keep their random rotation.
-        transform.rotation = Quaternion.identity;
 
         if (scale)
         {
@@ -56,10 +56,10 @@ public class AutoRotator : MonoBehaviour
                 t.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
                 }    
             }
-        }
 
-        // Resetting the root after the loop undoes any random scale it received as part of its own
-        // children list.
-        transform.localScale = new Vector3(1,1,1);
+            // Resetting the root after the loop undoes any random scale it received as part of
+            // its own children list.
+            transform.localScale = new Vector3(1,1,1);
+        }
     }
 }

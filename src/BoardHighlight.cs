@@ -243,8 +243,8 @@ public class BoardHighlight : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignores a null tile. It instantiates the ClickEffect prefab, and DeleteAllClickEffects does
-    /// not touch ClickedUnitEffect, so the two markers are cleared separately.
+    /// Ignores a null tile. It instantiates the ClickedUnitEffect prefab, and DeleteAllClickEffects
+    /// does not touch ClickedUnitEffect, so the two markers are cleared separately.
     /// </summary>
     public void SetClickedUnitEffect(Tile tile)
     {
@@ -252,7 +252,7 @@ public class BoardHighlight : MonoBehaviour
             return;
         DeleteAllClickEffects();
         if (tile.ClickedUnitEffect == null)
-            tile.ClickedUnitEffect = Instantiate(ClickEffect, tile.GetComponent<Transform>());
+            tile.ClickedUnitEffect = Instantiate(ClickedUnitEffect, tile.GetComponent<Transform>());
         else
             tile.ClickedUnitEffect.SetActive(true);
     }

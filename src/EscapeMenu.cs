@@ -32,11 +32,11 @@ public class EscapeMenu : Menu
             if (activeWindow != baseMenuPanel) //all other windows open
             {
                 activeWindow.SetActive(false);
-                activeWindow = baseMenuPanel;
                 if (activeWindow.GetComponent<UnitSpawnMenu>() == null && activeWindow.GetComponent<TutorialPanel>() == null)
                 {
                     ShowBaseMenu();
                 }
+                activeWindow = baseMenuPanel;
             }
         }
     }

@@ -113,6 +113,9 @@ public class GamePhases : MonoBehaviour
         // Runs before the null check, so SelectUnit can receive null while the lord is not yet on
         // the board.
         GetCurrentPlayer().SelectUnit(GetCurrentPlayer().GetLord());
+        // Stops the previous player's timer before a new one may start, so only one TurnTimer
+        // ever runs.
+        StopAllCoroutines();
 
         // With no lord on the board, the button stays disabled and no timer starts. The phase
         // waits for the lord to be spawned.
@@ -133,9 +136,6 @@ public class GamePhases : MonoBehaviour
             TutorialPanel.OpenAtPage(1);
           }
           tutorialEnabled = false;
-          // Stops the previous player's timer before starting a new one, so only one TurnTimer
-          // ever runs.
-          StopAllCoroutines();
           if (turnTimerEnabled)
             StartCoroutine(TurnTimer());
         }

@@ -111,11 +111,11 @@ public class MainMenu : Menu
         if (Input.GetKey(KeyCode.Escape) && activeWindow != null) //all other windows open
         {
             activeWindow.SetActive(false);
-            activeWindow = baseMenuPanel;
             if (activeWindow.GetComponent<UnitSpawnMenu>() == null && activeWindow.GetComponent<TutorialPanel>() == null)
             {
                 ShowBaseMenu();
             }
+            activeWindow = baseMenuPanel;
         }
 
     }

@@ -88,8 +88,10 @@ public class SettingsMenu : MonoBehaviour
                 }
             }
         }
-        // Applies the stored index once, after the current resolution has been looked up.
-        resolutionDropdownMenu.value = chosenRes;
+        // Applies the stored index once, after the current resolution has been looked up; with
+        // no listed match there is none, and the dropdown and the screen stay as they are.
+        if (chosenRes != 999)
+            resolutionDropdownMenu.value = chosenRes;
 
         fullScreenToggle.isOn = fullScreen;
 
@@ -132,15 +134,17 @@ public class SettingsMenu : MonoBehaviour
             Screen.fullScreen = true;
             Screen.fullScreenMode = FullScreenMode.ExclusiveFullScreen;
             // Reapplied so SetResolution receives the new full screen flag together with the
-            // current size.
-            ChangeResolution(chosenRes);
+            // current size, once one is chosen.
+            if (chosenRes != 999)
+                ChangeResolution(chosenRes);
 
         }
         else
         {
             Screen.fullScreen = false;
             Screen.fullScreenMode = FullScreenMode.Windowed;
-            ChangeResolution(chosenRes);
+            if (chosenRes != 999)
+                ChangeResolution(chosenRes);
         }
 
     }

@@ -142,7 +142,7 @@ public class UnitBuffMenu : MonoBehaviour
         if (UnitClass.GetCost(buffArray) <= GetComponentInParent<GamePhases>().GetCurrentPlayer().currency)
         {
             //We can afford this unit, so play the audio.
-           if(GoldSpendPlayer && GoldSpendPlayer.clip && SoundBox)
+           if(GoldSpendPlayer && SoundBox)
             {
                 GoldSpendPlayer.clip = SoundBox.GetRandomOf(SoundBox.GoldSpend);
                 GoldSpendPlayer.Play();

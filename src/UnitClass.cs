@@ -692,13 +692,14 @@ public class UnitClass : NetworkBehaviour {
 	/// <param name="buffsOnStats">Buffs on stats.</param>
 	/// <param name="player">Player.</param>
 	public static void SpawnAt (Tile tile, UnitType unitType, int[] buffsOnStats, Player player){
-		// The price is checked before spawning, but it is deducted even when the tile is occupied
-		// and no unit is created.
+		// The price is checked before spawning and deducted only when a unit is created; an
+		// occupied tile costs nothing.
 		if (GetCost (buffsOnStats) <= player.currency) {
 			GameObject created = SpawnUnbuffedAt (tile, unitType, player);
-			if (created != null)
+			if (created != null) {
 				created.GetComponent<UnitClass> ().BuffUnitWith (buffsOnStats);
-			player.currency -= GetCost (buffsOnStats);
+				player.currency -= GetCost (buffsOnStats);
+			}
 			player.updateCurrencyUI ();
 			player.GetComponentInParent<GamePhases>().CheckPhaseGold ();
 			board.GetComponent<BoardHighlight> ().HighlightCapturedTiles (board.GetCapturedTiles (player.team));

@@ -80,8 +80,15 @@ public class JobTests
     [Fact]
     public void SettingsChangeScreenTimerCameraGammaAndSound()
     {
+        var chosenRes = typeof(SettingsMenu).GetField("chosenRes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         Play.MainMenu();
-        typeof(SettingsMenu).GetField("chosenRes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 999);
+        chosenRes.SetValue(null, 999);
+        Screen.currentResolution = new Resolution { width = 1366, height = 768 };
+        Play.Run("press Settings", "set FullScreen off");
+        Assert.Equal((1600, false), (Screen.width, Screen.fullScreen));
+
+        Play.MainMenu();
+        chosenRes.SetValue(null, 999);
         Play.Run("press Settings");
         Dropdown resolutions = Play.Find<Dropdown>("Resolution");
         Assert.Equal(new[] { "1280 x 720", "1600 x 900", "1920 x 1080" }, resolutions.options.Select(o => o.text));
@@ -224,6 +231,8 @@ public class JobTests
         Play.Run("click 1 1", "press EndPhaseButton", "click 2 1");
         Assert.Equal(PhaseState.Hire1, Play.Phases.currentPhase);
         Assert.Equal(("7 (+7)", "6"), (Play.Text("Gold1"), Play.Text("Tiles1")));
+        UnitClass.SpawnAt(Play.Tile(1, 1), UnitType.Archer, new int[4], Play.Side(PlayerState.Player1));
+        Assert.Equal(7, Play.Side(PlayerState.Player1).currency);
 
         Play.Run("click 5 0", "click 1 2");
         Assert.True(Play.Find<Transform>("UnitSelection").gameObject.activeSelf);
@@ -428,6 +437,12 @@ public class JobTests
         Assert.NotEqual(Quaternion.identity, blades.localRotation);
         Assert.InRange(blades.localScale.x, 0.8f, 1.2f);
         Assert.Equal(blades.localScale.x, blades.localScale.z);
+        AutoRotator placed = Object.Instantiate(grass.gameObject).GetComponent<AutoRotator>();
+        placed.rotate = placed.scale = false;
+        placed.transform.rotation = Quaternion.Euler(0, 90, 0);
+        placed.transform.localScale = new Vector3(2, 2, 2);
+        Play.Run("wait 0.1");
+        Assert.Equal((Quaternion.Euler(0, 90, 0), new Vector3(2, 2, 2)), (placed.transform.rotation, placed.transform.localScale));
 
         Play.Run("press EndPhaseButton", "press EndPhaseButton");
         Assert.NotNull(Child(Play.Tile(0, 1), "CurrencyGain(Clone)"));
