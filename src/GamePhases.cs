@@ -177,9 +177,8 @@ public class GamePhases : MonoBehaviour
 
         boardHighlighting.HighlightCapturedTiles(captured);
 
-        // Four appears to be the lowest unit price. Below it nothing can be hired, so the hire
-        // highlights are cleared.
-        if (GetCurrentPlayer().currency < 4)
+        // Below the basic unit price nothing can be hired, so the hire highlights are cleared.
+        if (GetCurrentPlayer().currency < UnitClass.basicCosts)
         {
           boardHighlighting.DeleteAllHighlightEffects();
         }
@@ -208,7 +207,7 @@ public class GamePhases : MonoBehaviour
         GetCurrentPlayer().DeselectAllUnits();
         boardHighlighting.HighlightCapturedTiles(captured2);
 
-        if (GetCurrentPlayer().currency < 4)
+        if (GetCurrentPlayer().currency < UnitClass.basicCosts)
         {
           boardHighlighting.DeleteAllHighlightEffects();
         }

@@ -703,7 +703,7 @@ public class UnitClass : NetworkBehaviour {
 			player.updateCurrencyUI ();
 			player.GetComponentInParent<GamePhases>().CheckPhaseGold ();
 			board.GetComponent<BoardHighlight> ().HighlightCapturedTiles (board.GetCapturedTiles (player.team));
-			if (player.currency < 4)
+			if (player.currency < basicCosts)
 				board.GetComponent<BoardHighlight> ().DeleteAllHighlightEffects ();
 		}
 	}
