@@ -153,7 +153,7 @@ public class SettingsMenu : MonoBehaviour
         // option must be a valid index into resolutions; 999 would throw, so Start must have run
         // first.
         Screen.SetResolution(resolutions[option].width, resolutions[option].height, fullScreen);
-        Display.main.SetRenderingResolution((int)resolutions[option].width, (int)resolutions[option].height);
+        Display.main.SetRenderingResolution(resolutions[option].width, resolutions[option].height);
 
         chosenRes = option;
     }
