@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One test a job of ../shared/JOBS.md, run from the main menu as a player would.</summary>
+/// <summary>One test a job, run from the main menu as a player would.</summary>
 public class JobTests
 {
     static GameObject Child(Component parent, string name)
